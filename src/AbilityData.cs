@@ -35,7 +35,7 @@ public abstract class AbilityEffect
 }
 
 /// <summary>
-/// Its amount is summed into PlayerData.ComputedAttack regardless of attributeType.
+/// Its amount is summed into PlayerData.ComputedAttack when its attributeType is ATTACK.
 /// </summary>
 [System.Serializable]
 class PassiveAddEffect : AbilityEffect

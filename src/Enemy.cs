@@ -68,9 +68,7 @@ public class Enemy : MonoBehaviour
         mySequence.Append(transform.DOShakeScale(duration, new Vector3(0f, -0.25f, 0f), 10, 90, true, ShakeRandomnessMode.Full))
         .Join(DOTween.To(() => _angle, x =>
         {
-            // The sine is taken from the previous angle before _angle is updated, so the shader
-            // value lags one tween step behind.
-            float sin = Mathf.Sin(_angle * Mathf.Deg2Rad);
+            float sin = Mathf.Sin(x * Mathf.Deg2Rad);
             // Accessing .material creates a per-renderer material instance, so only this enemy
             // flashes.
             spriteRenderer.material.SetFloat("_HitEffect", sin);
@@ -90,6 +88,7 @@ public class Enemy : MonoBehaviour
         // The key must match how GenerateEnemyInCell registered the enemy: grid x and z taken as a
         // Vector2Int.
         LevelManager.Instance.enemiesDict.Remove(new Vector2Int(CurrentCell.x, CurrentCell.z));
+        LevelManager.Instance.cellsData[new Vector2Int(CurrentCell.x, CurrentCell.z)].Enemies.Remove(BaseData.name);
         Destroy(gameObject);
     }
 }

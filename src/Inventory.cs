@@ -14,8 +14,8 @@ public class PlayerData
     public ReactiveProperty<Weapon> EquipedWeapon = new(null);
 
     /// <summary>
-    /// Sums base attack, the equipped weapon's attack and every PassiveAddEffect of every ability
-    /// on every carried item; e.g. base 1 + weapon 2 + two +1 effects = 5.
+    /// Sums base attack, the equipped weapon's attack and every ATTACK PassiveAddEffect of every
+    /// ability on every carried item; e.g. base 1 + weapon 2 + two +1 effects = 5.
     /// </summary>
     public float ComputedAttack
     {
@@ -27,7 +27,7 @@ public class PlayerData
 
             // Walks from items to their abilities and then to each ability's effects; an item
             // whose effects list is null would throw here.
-            foreach (PassiveAddEffect effect in Inventory.Items.SelectMany(item => item.effects).SelectMany(e=> e.effects).Where(e=> e is PassiveAddEffect))
+            foreach (PassiveAddEffect effect in Inventory.Items.SelectMany(item => item.effects).SelectMany(e=> e.effects).Where(e=> e is PassiveAddEffect { attributeType: AbilityUtils.AttributeType.ATTACK }))
             {
                 a += effect.amount;
             }
@@ -76,10 +76,9 @@ public class Inventory
 
     public void Equip(Item item)
     {
-        // Replaces the property object itself, so subscribers of the previous EquipedWeapon are
-        // not notified of the change.
+        // Sets the value on the same property, so its subscribers are notified of the change.
         if(item is Weapon)
-            playerData.EquipedWeapon = new((item as Weapon));
+            playerData.EquipedWeapon.Value = item as Weapon;
     }
 
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using R3;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -118,9 +119,34 @@ public class JobTests
 
         Perform("Player/Fire", 1f);
         Assert.Equal(hp - level.Player.data.ComputedAttack, enemy.HP);
+        Assert.Equal(0, enemy.GetComponent<SpriteRenderer>().material.GetFloat("_HitEffect"), 1e-3);
         while (enemy.HP > 0) Perform("Player/Fire", 1f);
         Assert.False(level.enemiesDict.ContainsKey(cell));
         Assert.DoesNotContain(enemy, UnityEngine.Object.FindObjectsOfType<Enemy>());
+
+        hp = enemy.HP;
+        Perform("Player/Fire", 1f);
+        Assert.Equal(hp, enemy.HP);
+    }
+
+    [Fact]
+    public void ComputedAttackAddsTheEquippedWeaponAndAttackPassivesAndTheInventoryKeepsItsCapacity()
+    {
+        var data = LoadLevel().Player.data;
+        var items = data.Inventory.Items.ToList();
+        var axe = items.OfType<Weapon>().Single(w => w.Title == "Axe");
+        Weapon notified = null;
+        using var subscription = data.EquipedWeapon.Skip(1).Subscribe(weapon => notified = weapon);
+
+        data.Inventory.Equip(items.First(i => i is not Weapon));
+        Assert.Null(data.EquipedWeapon.Value);
+        data.Inventory.Equip(axe);
+        Assert.Same(axe, notified);
+        // Base 1, the Axe's 2 and the Ring's ATTACK passive 1; the Shield's DEF passive adds nothing.
+        Assert.Equal(1 + 2 + 1, data.ComputedAttack);
+
+        data.Inventory.AddItem(axe);
+        Assert.Equal(6, data.Inventory.Items.Count);
     }
 
     [Fact]
