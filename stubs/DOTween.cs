@@ -10,7 +10,7 @@ namespace DG.Tweening
 {
     public enum Ease { Linear, OutQuad }
 
-    public enum ShakeRandomnessMode { Full, Harmonic }
+    public enum ShakeRandomnessMode { Full }
 
     public abstract class Tween
     {
