@@ -218,7 +218,7 @@ namespace UnityEngine
         {
             for (int frame = 0; frame < Mathf.RoundToInt(seconds / DeltaTime); frame++)
             {
-                var behaviours = SceneManager.objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+                var behaviours = Object.FindObjectsOfType<MonoBehaviour>();
                 foreach (var behaviour in behaviours.Where(b => !b.started))
                 {
                     behaviour.started = true;
