@@ -81,7 +81,7 @@ static class Program
                 button.Click();
                 return null;
             case ["item", var number] when inLevel:
-                var entries = Scenes.Document.rootVisualElement.Q<VisualElement>(className: "inventory__root").Children().ToList();
+                var entries = Entries().ToList();
                 if (!int.TryParse(number, out int n) || n < 0 || n >= entries.Count) return "no inventory entry " + number;
                 entries[n].SendEvent(new PointerDownEvent { button = 0 });
                 return null;
@@ -93,6 +93,10 @@ static class Program
         }
     }
 
+    /// <summary>The inventory panel's entries, as PlayerUIController draws them.</summary>
+    static IEnumerable<VisualElement> Entries() =>
+        Scenes.Document.rootVisualElement.Q<VisualElement>(className: "inventory__root").Children();
+
     static string Status()
     {
         string scene = SceneManager.GetActiveScene().name;
@@ -100,10 +104,8 @@ static class Program
         var player = LevelManager.Instance.Player;
         var cell = player.currentCell;
         string enemy = LevelManager.Instance.enemiesDict.TryGetValue(cell, out var e) ? $"{e.Title} HP {e.HP}" : "none";
-        var root = Scenes.Document.rootVisualElement;
-        bool open = root.Q<VisualElement>("INVENTORY").ClassListContains("inventory--open");
-        var entries = root.Q<VisualElement>(className: "inventory__root").Children()
-            .Select(entry => $"{((Item)entry.dataSource).Title} [{string.Join(' ', entry.GetClasses())}]");
+        bool open = Scenes.Document.rootVisualElement.Q<VisualElement>("INVENTORY").ClassListContains("inventory--open");
+        var entries = Entries().Select(entry => $"{((Item)entry.dataSource).Title} [{string.Join(' ', entry.GetClasses())}]");
         return $"scene {scene} | cell ({cell.x},{cell.y}) facing {Mathf.RoundToInt(player.transform.eulerAngles.y) % 360}"
             + $" | enemy {enemy} | inventory {(open ? "open" : "closed")} | {string.Join(", ", entries)}";
     }
