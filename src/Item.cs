@@ -30,6 +30,5 @@ public class Item : InventoryThing
     /// <summary>
     /// The abilities listed here supply the PassiveAddEffect amounts that ComputedAttack sums.
     /// </summary>
-    [SerializeReference]
     public List<AbilityData> effects = new();
 }
