@@ -58,7 +58,11 @@ public class PlayerController : MonoBehaviour
     void OnDisable()
     {
         move.Disable();
+        move.performed -= Move;
         look.Disable();
+        look.performed -= Look;
+        interact.Disable();
+        interact.performed -= Interact;
     }
 
     public void Setup(Vector2Int cell)

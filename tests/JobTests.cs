@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using R3;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -117,6 +118,12 @@ public class JobTests
         level.Player.currentCell = cell;
         float hp = enemy.HP;
 
+        // The player disabled and enabled again: Fire does nothing while disabled, and hits once after.
+        void Send(string message) => typeof(PlayerController).GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(level.Player, null);
+        Send("OnDisable");
+        Perform("Player/Fire", 1f);
+        Assert.Equal(hp, enemy.HP);
+        Send("OnEnable");
         Perform("Player/Fire", 1f);
         Assert.Equal(hp - level.Player.data.ComputedAttack, enemy.HP);
         Assert.Equal(0, enemy.GetComponent<SpriteRenderer>().material.GetFloat("_HitEffect"), 1e-3);
