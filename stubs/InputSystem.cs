@@ -9,10 +9,8 @@ namespace UnityEngine.InputSystem
     public class PlayerInput : MonoBehaviour
     {
         [SerializeField] InputActionAsset m_Actions;
-        InputActionAsset own;
 
-        /// <summary>Each PlayerInput works on its own copy of the asset, so instances do not share handlers.</summary>
-        public InputActionAsset actions => own ??= m_Actions.Copy();
+        public InputActionAsset actions => m_Actions;
     }
 
     public class InputActionAsset : ScriptableObject
@@ -29,15 +27,6 @@ namespace UnityEngine.InputSystem
                     ?? throw new KeyNotFoundException("No action " + actionNameOrId);
             }
         }
-
-        internal InputActionAsset Copy() => new()
-        {
-            actionMaps = actionMaps.Select(m => new InputActionMap
-            {
-                name = m.name,
-                actions = m.actions.Select(a => new InputAction { name = a.name }).ToList(),
-            }).ToList(),
-        };
     }
 
     public class InputActionMap
