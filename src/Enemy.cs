@@ -72,7 +72,7 @@ public class Enemy : MonoBehaviour
             // Accessing .material creates a per-renderer material instance, so only this enemy
             // flashes.
             spriteRenderer.material.SetFloat("_HitEffect", sin);
-            _angle = x; ; ;
+            _angle = x;
         },
             360f, duration));
         mySequence.OnComplete(() => 

@@ -77,8 +77,8 @@ public class Inventory
     public void Equip(Item item)
     {
         // Sets the value on the same property, so its subscribers are notified of the change.
-        if(item is Weapon)
-            playerData.EquipedWeapon.Value = item as Weapon;
+        if(item is Weapon weapon)
+            playerData.EquipedWeapon.Value = weapon;
     }
 
 }

@@ -516,8 +516,7 @@ public class LevelManager : MonoBehaviour
 
                         tmpContainer = new GameObject() { transform = { parent = transform } };
                         contTransform = tmpContainer.transform;
-                        Vector3 wallGridPos = grid.CellToLocal(new Vector3Int(c.Position.x, 0, c.Position.y));
-                        contTransform.localPosition = wallGridPos;
+                        contTransform.localPosition = grid.CellToLocal(new Vector3Int(c.Position.x, 0, c.Position.y));
 
                         CombineInstance wallMeshCombineInstance = new CombineInstance
                         {
@@ -536,7 +535,6 @@ public class LevelManager : MonoBehaviour
             {
                 float gap = 0.1f;
                 Mesh cellMesh = new Mesh();
-                Vector3 pos = new Vector3(c.Position.x, 0, c.Position.y);
 
                 // The ceiling slab is a box from height CELL_SIZE to CELL_SIZE + 0.1, with its
                 // winding reversed from the floor so it faces down into the room.
@@ -629,8 +627,7 @@ public class LevelManager : MonoBehaviour
         GameObject prefab = AssetsManager.Prefabs["Player"];
         Player = Instantiate(prefab, transform).GetComponent<PlayerController>();
 
-        Vector2Int sp = SpawnPoint;
-        Player.Setup(sp);
+        Player.Setup(SpawnPoint);
         // Every loaded item is offered to the player, but AddItem keeps only up to the inventory
         // capacity, in dictionary enumeration order.
         AssetsManager.Items.Values.ToList().ForEach(i => { Player.data.Inventory.AddItem(i); });

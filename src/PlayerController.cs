@@ -121,7 +121,7 @@ public class PlayerController : MonoBehaviour
         var _direction = transform.right * -direction;
         _globalPos += _direction;
 
-        var _seq = DOTween.Sequence()
+        DOTween.Sequence()
             .Append(transform.DORotate(_newRot, smoothDuration).SetEase(Ease.OutQuad))
             .Join(transform.DOMove(_globalPos, smoothDuration).SetEase(Ease.OutQuad))
             .OnComplete(() =>
@@ -141,7 +141,7 @@ public class PlayerController : MonoBehaviour
 
         // isMoving only clears when the tween completes; a killed tween would leave movement
         // locked.
-        var _seq = transform.DOMove(_globalPos, smoothDuration).SetEase(Ease.OutQuad).OnComplete(() =>
+        transform.DOMove(_globalPos, smoothDuration).SetEase(Ease.OutQuad).OnComplete(() =>
         {
             isMoving = false;
         });
