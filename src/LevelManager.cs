@@ -423,8 +423,8 @@ public class LevelManager : MonoBehaviour
                         float halfGap = gap*0.5f;
                         // Walls span y from -0.05 to 2.05, a little beyond the 2-unit cell height,
                         // so they meet the floor and ceiling without seams.
-                        float p0 = 0 - halfGap;
-                        float p2 = 2 + halfGap;
+                        float bottom = 0 - halfGap;
+                        float top = CELL_SIZE + halfGap;
 
                         switch(wIndex)
                         {
@@ -434,48 +434,48 @@ public class LevelManager : MonoBehaviour
                             case 0:
                                 {
                                     verticesWall = new Vector3[]
-                                    {   new Vector3(-gap, p0, 2), new Vector3(-gap, p2, 2),
-                                        new Vector3(gap+2, p0, 2), new Vector3(gap+2, p2, 2),
-                                        new Vector3(gap+2+halfGap, p0, 2 + halfGap), new Vector3(gap+2+halfGap, p2, 2 + halfGap),
-                                        new Vector3(gap+2, p0, 2+gap), new Vector3(gap+2, p2, 2+gap),
-                                        new Vector3(-gap, p0, 2+gap), new Vector3(-gap, p2, 2+gap),
-                                        new Vector3(-gap-halfGap, p0, 2+halfGap), new Vector3(-gap-halfGap, p2, 2+halfGap)};
+                                    {   new Vector3(-gap, bottom, CELL_SIZE), new Vector3(-gap, top, CELL_SIZE),
+                                        new Vector3(gap+CELL_SIZE, bottom, CELL_SIZE), new Vector3(gap+CELL_SIZE, top, CELL_SIZE),
+                                        new Vector3(gap+CELL_SIZE+halfGap, bottom, CELL_SIZE + halfGap), new Vector3(gap+CELL_SIZE+halfGap, top, CELL_SIZE + halfGap),
+                                        new Vector3(gap+CELL_SIZE, bottom, CELL_SIZE+gap), new Vector3(gap+CELL_SIZE, top, CELL_SIZE+gap),
+                                        new Vector3(-gap, bottom, CELL_SIZE+gap), new Vector3(-gap, top, CELL_SIZE+gap),
+                                        new Vector3(-gap-halfGap, bottom, CELL_SIZE+halfGap), new Vector3(-gap-halfGap, top, CELL_SIZE+halfGap)};
                                     break;
                                 }
 
                             case 1:
                                 {
                                     verticesWall = new Vector3[]
-                                    {   new Vector3(0, p0, -gap), new Vector3(0, p2, -gap),
-                                        new Vector3(0, p0, gap+2), new Vector3(0, p2, gap+2),
-                                        new Vector3(- halfGap, p0, gap+2+halfGap), new Vector3(- halfGap, p2, gap+2+halfGap),
-                                        new Vector3(- gap, p0, gap+2), new Vector3(- gap, p2, gap+2),
-                                        new Vector3(- gap, p0, - gap), new Vector3(- gap, p2, - gap),
-                                        new Vector3(- halfGap, p0, -gap-halfGap), new Vector3(- halfGap, p2, -gap-halfGap)};
+                                    {   new Vector3(0, bottom, -gap), new Vector3(0, top, -gap),
+                                        new Vector3(0, bottom, gap+CELL_SIZE), new Vector3(0, top, gap+CELL_SIZE),
+                                        new Vector3(- halfGap, bottom, gap+CELL_SIZE+halfGap), new Vector3(- halfGap, top, gap+CELL_SIZE+halfGap),
+                                        new Vector3(- gap, bottom, gap+CELL_SIZE), new Vector3(- gap, top, gap+CELL_SIZE),
+                                        new Vector3(- gap, bottom, - gap), new Vector3(- gap, top, - gap),
+                                        new Vector3(- halfGap, bottom, -gap-halfGap), new Vector3(- halfGap, top, -gap-halfGap)};
                                     break;
                                 }
 
                                 case 2:
                                 {
                                     verticesWall = new Vector3[]
-                                    {   new Vector3(-gap, p0, 0), new Vector3(-gap, p2, 0),
-                                        new Vector3(gap+2, p0, 0), new Vector3(gap+2, p2, 0),
-                                        new Vector3(gap+2+halfGap, p0, -halfGap), new Vector3(gap+2+halfGap, p2, -halfGap),
-                                        new Vector3(gap+2, p0, -gap), new Vector3(gap+2, p2, -gap),
-                                        new Vector3(-gap, p0, -gap), new Vector3(-gap, p2, -gap),
-                                        new Vector3(-gap-halfGap, p0, -halfGap), new Vector3(-gap-halfGap, p2, -halfGap)};
+                                    {   new Vector3(-gap, bottom, 0), new Vector3(-gap, top, 0),
+                                        new Vector3(gap+CELL_SIZE, bottom, 0), new Vector3(gap+CELL_SIZE, top, 0),
+                                        new Vector3(gap+CELL_SIZE+halfGap, bottom, -halfGap), new Vector3(gap+CELL_SIZE+halfGap, top, -halfGap),
+                                        new Vector3(gap+CELL_SIZE, bottom, -gap), new Vector3(gap+CELL_SIZE, top, -gap),
+                                        new Vector3(-gap, bottom, -gap), new Vector3(-gap, top, -gap),
+                                        new Vector3(-gap-halfGap, bottom, -halfGap), new Vector3(-gap-halfGap, top, -halfGap)};
                                     break;
                                 }
 
                             default:
                                 {
                                     verticesWall = new Vector3[]
-                                    {   new Vector3(2, p0, -gap), new Vector3(2, p2, -gap),
-                                        new Vector3(2, p0, gap+2), new Vector3(2, p2, gap+2),
-                                        new Vector3(2+halfGap, p0, gap+2+halfGap), new Vector3(2+halfGap, p2, gap+2+halfGap),
-                                        new Vector3(gap+2, p0, gap+2), new Vector3(gap+2, p2, gap+2),
-                                        new Vector3(gap+2, p0, -gap), new Vector3(gap+2, p2, -gap),
-                                        new Vector3(2+halfGap, p0, -gap-halfGap), new Vector3(2+halfGap, p2, -gap-halfGap)};
+                                    {   new Vector3(CELL_SIZE, bottom, -gap), new Vector3(CELL_SIZE, top, -gap),
+                                        new Vector3(CELL_SIZE, bottom, gap+CELL_SIZE), new Vector3(CELL_SIZE, top, gap+CELL_SIZE),
+                                        new Vector3(CELL_SIZE+halfGap, bottom, gap+CELL_SIZE+halfGap), new Vector3(CELL_SIZE+halfGap, top, gap+CELL_SIZE+halfGap),
+                                        new Vector3(gap+CELL_SIZE, bottom, gap+CELL_SIZE), new Vector3(gap+CELL_SIZE, top, gap+CELL_SIZE),
+                                        new Vector3(gap+CELL_SIZE, bottom, -gap), new Vector3(gap+CELL_SIZE, top, -gap),
+                                        new Vector3(CELL_SIZE+halfGap, bottom, -gap-halfGap), new Vector3(CELL_SIZE+halfGap, top, -gap-halfGap)};
                                     break;
                                 }
                         }
