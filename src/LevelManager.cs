@@ -124,7 +124,7 @@ public class LevelManager : MonoBehaviour
 
         int cutPos;
         int gapPos;
-        int _dir;
+        int wallSlot;
         int min;
         int max;
 
@@ -133,32 +133,32 @@ public class LevelManager : MonoBehaviour
         // spans offset to size minus one.
         if (isVertical)
         {
-            int tmp = xOffset + minRoomSize;
-            int tmp2 = xSize - minRoomSize;
+            int minCut = xOffset + minRoomSize;
+            int maxCut = xSize - minRoomSize;
 
             // Stops when the region is too narrow to place a cut that leaves room on both sides.
-            if (tmp >= tmp2 || tmp2 < 0 || tmp < 0)
+            if (minCut >= maxCut || maxCut < 0 || minCut < 0)
                 return;
 
             // Random.Next excludes its upper bound; e.g. with an offset of 0, a size of 20 and a
             // minRoomSize of 1, the cut falls in 1 to 18.
-            cutPos = randomWithSeed.Next(tmp, tmp2);
+            cutPos = randomWithSeed.Next(minCut, maxCut);
             gapPos = randomWithSeed.Next(yOffset, ySize);
             // A vertical cut puts a wall on slot 3 of each cell in column cutPos; a horizontal cut
             // uses slot 2, the lower side of row cutPos.
-            _dir = 3;
+            wallSlot = 3;
             min = yOffset;
             max = ySize;
         }
         else
         {
-            int tmp = yOffset + minRoomSize;
-            int tmp2 = ySize - minRoomSize;
-            if (tmp >= tmp2 || tmp2 < 0 || tmp < 0)
+            int minCut = yOffset + minRoomSize;
+            int maxCut = ySize - minRoomSize;
+            if (minCut >= maxCut || maxCut < 0 || minCut < 0)
                 return;
-            cutPos = randomWithSeed.Next(tmp, tmp2);
+            cutPos = randomWithSeed.Next(minCut, maxCut);
             gapPos = randomWithSeed.Next(xOffset, xSize);
-            _dir = 2;
+            wallSlot = 2;
             min = xOffset;
             max = xSize;
         }
@@ -179,7 +179,7 @@ public class LevelManager : MonoBehaviour
                 pos = new Vector2Int(k, cutPos);
             }
 
-            map[pos].Walls[_dir] = GetRandomWallTexture();
+            map[pos].Walls[wallSlot] = GetRandomWallTexture();
         }
 
         if (isVertical)
