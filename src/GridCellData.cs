@@ -12,7 +12,7 @@ public class GridCellData
     /// Index order must match LevelManager.DirectionToIndex, where right is 3 and left is 1, and
     /// the wall vertex cases in GenerateGeometry.
     /// </summary>
-    public SurfaceType[] Walls = new SurfaceType[4]; // 0 = up, 1 = backward, 2 = down, 3 = forward
+    public SurfaceType[] Walls = new SurfaceType[4]; // 0 = up, 1 = left, 2 = down, 3 = right
     public List<string> Enemies = new();
     public SurfaceType GroundType;
     public SurfaceType CeilingType;

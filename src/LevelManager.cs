@@ -184,14 +184,15 @@ public class LevelManager : MonoBehaviour
 
         if (isVertical)
         {
-            // Both halves include column cutPos, since the bound is exclusive: the left half ends
-            // at cutPos and the right half starts at cutPos + 1.
+            // Column cutPos, whose right side holds the new wall, goes to the left half only: the
+            // left half's exclusive end and the right half's start are both cutPos + 1.
             RecursiveLevelSlicer(map, xOffset, cutPos + 1, yOffset, ySize, false, iteration + 1);
             RecursiveLevelSlicer(map, cutPos + 1, xSize, yOffset, ySize, false, iteration + 1);
         }
         else
         {
-            // Here the second half starts at cutPos itself, so row cutPos belongs to both halves.
+            // Row cutPos, whose lower side holds the new wall, goes to the upper half only: the lower
+            // half's exclusive end and the upper half's start are both cutPos.
             RecursiveLevelSlicer(map, xOffset, xSize, yOffset, cutPos, true, iteration + 1);
             RecursiveLevelSlicer(map, xOffset, xSize, cutPos, ySize, true, iteration + 1);
         }
