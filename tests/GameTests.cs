@@ -13,8 +13,8 @@ using Xunit;
 // The scripts keep static state (LevelManager.Instance, the scene), so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job, each loading its scene through the start's own scene code.</summary>
-public class JobTests
+/// <summary>The game from the start screen on, each test loading its scene through the start's own scene code.</summary>
+public class GameTests
 {
     internal static LevelManager LoadLevel()
     {
