@@ -1,4 +1,4 @@
-// The start: does the host's part of the engine. It builds the scenes that the game loads, turns typed
+// The example host: does the engine host's part. It builds the scenes that the game loads, turns typed
 // commands into input and clicks, runs one second of frames after each and prints what is on screen.
 using System;
 using System.Collections.Generic;

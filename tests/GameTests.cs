@@ -13,7 +13,7 @@ using Xunit;
 // The scripts keep static state (LevelManager.Instance, the scene), so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The game from the start screen on, each test loading its scene through the start's own scene code.</summary>
+/// <summary>The game from the start screen on, each test loading its scene through the example host's own scene code.</summary>
 public class GameTests
 {
     internal static LevelManager LoadLevel()
